@@ -1,0 +1,22 @@
+using System.Drawing.Imaging;
+using System.Windows.Forms;
+using Microsoft.WindowsAPICodePack.Shell;
+using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
+namespace CommonFunctionality
+{
+    /// <summary>
+    /// Value type, so copies in collections do not share count updates.
+    /// </summary>
+    public struct ExtensionsCount
+    {
+        public string name;
+        public int count;
+    }
+
+    public struct SourceVersion
+    {
+        public string projectName;
+
+        public string version;
+    }
+}
