@@ -517,7 +517,7 @@ namespace CommonFunctionality
             }
         }
 
-        public virtual void SelSourceFilesInfo(List<T> files, List<ExtensionsCount> extensionsCounts, List<(string, string, bool)> embeddedSql, string style = "")
+        public virtual void SelSourceFilesInfo(List<T> files, List<ExtensionsCount> extensionsCounts, List<(string fileName, string esql, bool isDyn)> embeddedSql, string style = "")
         {
             // Missing files are dropped before any counting, and the extensionsCounts argument is
             // always recomputed from the filtered list. The value passed by callers is
@@ -564,7 +564,7 @@ namespace CommonFunctionality
             AddLine("<p style='" + style + "'>Total measured lines of code: " + files.Where(el => !el.IsEncoded).ToList().Sum(el => el.MeasuredCodeLoc).ToString() + "</p>");
         }
 
-        public virtual void ExpandedStatistics(List<T> files, List<ExtensionsCount> extensionsCounts, string style = "")
+        public virtual void ExpandedStatistics(List<T> files, List<ExtensionsCount> extensionsCounts = null, string style = "")
         {
             if (files != null)
             {
@@ -690,7 +690,7 @@ namespace CommonFunctionality
             UIControlsInfo(CollectingBaseInfo<CommonFileStruct>.CollectControlsTypesInfo(filesForStat.ToList<CommonFileStruct>()));
         }
 
-        public virtual void EmbeddedSQLInfo(List<(string, string, bool)> embeddedSqlList, string style = "")
+        public virtual void EmbeddedSQLInfo(List<(string fileName, string esql, bool isDyn)> embeddedSqlList, string style = "")
         {
             // Item1 is counted once per distinct value, so several fragments sharing the same
             // Item1 add one to the "Files with E-SQL" count.

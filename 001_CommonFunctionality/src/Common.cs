@@ -1,7 +1,5 @@
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using Microsoft.WindowsAPICodePack.Shell;
-using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 namespace CommonFunctionality
 {
     /// <summary>

@@ -61,7 +61,7 @@ namespace PBExtrAndAssessment
             ExpandedStatistics(filesForMetrics);
             // This cast and the one on the next call only hold when sourceInfo is a
             // CollectingPBInfo and T is PBFile. Any other type combination throws at run time.
-            UIControlsInfo(((CollectingPBInfo)sourceInfo).AllControlTypes);
+            UIControlsInfo(((CollectingPBInfo)(object)sourceInfo).AllControlTypes);
             EmbeddedSQLInfo(sourceInfo.embeddedSQL);
             DLLInfo((List<PBFile>)(object)sourceInfo.AllFiles);
             TreeStatistics("Statistics info for PBW, PBT, PBL and extracted files");
