@@ -334,10 +334,8 @@ namespace CommonFunctionality
                     // An estimate of one code line per 33 bytes, rounded up by the added one: 66
                     // bytes give 3.
                     MeasuredCodeLoc = System.Text.Encoding.UTF8.GetByteCount(FullContent) / 33 + 1;
-                    // Prefers the platform separator, falls back to a bare "\n" when only that
-                    // occurs, and keeps the platform separator when the content has no line break
-                    // at all.
-                    NewLine = FullContent.IndexOf(Environment.NewLine) == -1 ? FullContent.IndexOf("\n") == -1 ? Environment.NewLine : "\n" : Environment.NewLine;
+                    // The file's own line end: "\r\n" when the content has it, else "\n".
+                    NewLine = FullContent.IndexOf("\r\n") != -1 ? "\r\n" : "\n";
                     CleanContent = RemoveComments(FullContent, nestedMultilineComments, Language);
                     CleanContentInLines = CleanContent.Split(new[] { NewLine }, StringSplitOptions.None);
                     // Joined continuation lines are added back, since each of them was a physical
