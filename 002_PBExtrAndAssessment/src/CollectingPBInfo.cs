@@ -83,9 +83,7 @@ namespace PBExtrAndAssessment
                 var content = ReadFile(file.Path);
                 // The line ending detected here is stripped before parsing, so target entries that
                 // span several lines join into one string.
-                newLine = (content.IndexOf(Environment.NewLine) != -1)
-                        ? Environment.NewLine
-                        : ((content.IndexOf("\n") != -1) ? "\n" : Environment.NewLine);
+                newLine = content.IndexOf("\r\n") != -1 ? "\r\n" : "\n";
 
                 content = ReadFile(file.Path).Replace(newLine, "");
 
