@@ -629,26 +629,23 @@ namespace PBExtrAndAssessment
 
                                 List<CommonFileStruct> filesInProj = prpjList.Where(w => w.IsReferenced).ToList();
 
-                                // The bound is the count of referenced files, but the index runs
-                                // over the full list. When the two lists differ, some trailing
-                                // objects in the full list are not checked in that pass.
                                 while (i < filesInProj.Count())
                                 {
                                     Application.DoEvents();
 
                                     // Application, project and proxy objects are entry points and
                                     // are never marked as unused.
-                                    if (prpjList[i].FileExtension.Name == "sra" ||
-                                        prpjList[i].FileExtension.Name == "srj" ||
-                                        prpjList[i].FileExtension.Name == "srx")
+                                    if (filesInProj[i].FileExtension.Name == "sra" ||
+                                        filesInProj[i].FileExtension.Name == "srj" ||
+                                        filesInProj[i].FileExtension.Name == "srx")
                                     {
                                         i++;
                                         continue;
                                     }
 
-                                    if (filesInProj.Where(w => Regex.Match(w.CleanContent ?? "", @"\b" + prpjList[i].Name + @"\b", RegexOptions.IgnoreCase).Success).Count() == 1)
+                                    if (filesInProj.Where(w => Regex.Match(w.CleanContent ?? "", @"\b" + filesInProj[i].Name + @"\b", RegexOptions.IgnoreCase).Success).Count() == 1)
                                     {
-                                        prpjList[i].IsReferenced = false;
+                                        filesInProj[i].IsReferenced = false;
                                         count++;
                                     }
                                     i++;
