@@ -377,8 +377,8 @@ namespace PBExtrAndAssessment
                                 tmpComments = tmpComments.Replace("\r", "").Replace("\n", "");
                             }
                             AllFiles[i].FullContent = AllFiles[i].FullContent.Substring((int)AllFiles[i].objectCommLength);
-                            AllFiles[i].FullContent = "$PBExportHeader$" + AllFiles[i].FullName + Environment.NewLine +
-                                "$PBExportComments$" + tmpComments + Environment.NewLine + AllFiles[i].FullContent;
+                            AllFiles[i].FullContent = "$PBExportHeader$" + AllFiles[i].FullName + "\r\n" +
+                                "$PBExportComments$" + tmpComments + "\r\n" + AllFiles[i].FullContent;
                         }
 
                         AllFiles[i].Parent = file;
