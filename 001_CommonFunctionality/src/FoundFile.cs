@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.WindowsAPICodePack.Dialogs;
@@ -31,6 +32,19 @@ namespace CommonFunctionality
                 baseFolder = Path.GetDirectoryName(fullFileName);
             FullFileName = fullFileName;
             BaseFolder = baseFolder;
+        }
+
+        /// <summary>
+        /// Two found files are the same file when their full names match, letter case aside.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            return obj is FoundFile other && string.Equals(FullFileName, other.FullFileName, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public override int GetHashCode()
+        {
+            return StringComparer.OrdinalIgnoreCase.GetHashCode(FullFileName);
         }
     }
 }
