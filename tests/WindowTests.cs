@@ -37,7 +37,8 @@ public class WindowTests
             Assert.Equal("Files", list.Items[0].Group.Header);
             Assert.False(Inputs.Find<Button>(form, "btnExtract").Enabled);
 
-            Inputs.Drop(form, folder);
+            Clipboard.SetText(folder);
+            form.lv_inputFilesAndFolders_KeyUp(list, new KeyEventArgs(Keys.Control | Keys.V));
             Assert.Equal("Folders", list.Items[1].Group.Header);
             Assert.True(Inputs.Find<Button>(form, "btnExtract").Enabled);
         }
@@ -102,12 +103,15 @@ public class WindowTests
         string folder = Inputs.NewFolder();
         Inputs.Write(folder, "w_main.srw", Window);
         Inputs.Write(folder, "n_calc.sru", "// calculator", "global type n_calc from nonvisualobject", "", "end type");
+        CommonLog.WriteLog(this, "a logged error", "");
         using (var form = new PBForm())
         {
+            form.Show();
             Inputs.Drop(form, folder);
             form.btnCollectInfo_Click(form, null);
 
             Assert.Equal(1, form.tcAnalyzingPhases.SelectedIndex);
+            Assert.True(Inputs.Find<Button>(form, "viewLogBtn").Visible);
             TreeView tree = Inputs.Find<TreeView>(form, "tvOutputFiles");
             TreeNode files = tree.Nodes["Separate Files"];
             Assert.Equal("Extracted Files: (2)", files.Text);
@@ -130,5 +134,41 @@ public class WindowTests
             Assert.Equal(new[] { "Warning" }, Inputs.Answering(() => form.btnCollectInfo_Click(form, null)));
             Assert.Single(form.tcAnalyzingPhases.TabPages);
         }
+    }
+
+    [Fact]
+    public void Tree_ShowsTheClickedOrSteppedNodesPathAndCopiesIt()
+    {
+        string folder = Inputs.NewFolder();
+        Inputs.Write(folder, "w_main.srw", Window);
+        Inputs.Write(folder, "w_other.srw", Window);
+        using (var form = new PBForm())
+        {
+            form.Show();
+            Inputs.Drop(form, folder);
+            form.btnCollectInfo_Click(form, null);
+            TreeView tree = Inputs.Find<TreeView>(form, "tvOutputFiles");
+            TreeNode first = tree.Nodes["Separate Files"].Nodes[0], second = tree.Nodes["Separate Files"].Nodes[1];
+
+            Inputs.Call(form, "tvOutputFiles_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(first, MouseButtons.Left, 1, 0, 0));
+            Assert.Equal(Path.Combine(folder, first.Text), Inputs.Status(form));
+            form.lvInputFilesAndFolders.ContextMenuStrip.Items["toolStripMenuPathItem"].PerformClick();
+            Assert.Equal(Path.Combine(folder, first.Text), Clipboard.GetText());
+
+            tree.SelectedNode = second;
+            Inputs.Call(form, "tvOutputFiles_KeyUp", tree, new KeyEventArgs(Keys.Down));
+            Assert.Equal(Path.Combine(folder, second.Text), Inputs.Status(form));
+            form.lvInputFilesAndFolders.ContextMenuStrip.Items["toolStripMenuItemName"].PerformClick();
+            Assert.Equal(second.Text, Clipboard.GetText());
+        }
+    }
+
+    [Fact]
+    public void Exit_ClosesTheWindow()
+    {
+        var form = new PBForm();
+        form.Show();
+        Inputs.Menu(form, "mnuitmFileToolStrip", "mnuitmExitToolStrip").PerformClick();
+        Assert.True(form.IsDisposed);
     }
 }
