@@ -335,7 +335,7 @@ namespace CommonFunctionality
                     // bytes give 3.
                     MeasuredCodeLoc = System.Text.Encoding.UTF8.GetByteCount(FullContent) / 33 + 1;
                     // The file's own line end: "\r\n" when the content has it, else "\n".
-                    NewLine = FullContent.IndexOf("\r\n") != -1 ? "\r\n" : "\n";
+                    NewLine = FullContent.Contains("\r\n") ? "\r\n" : "\n";
                     CleanContent = RemoveComments(FullContent, nestedMultilineComments, Language);
                     CleanContentInLines = CleanContent.Split(new[] { NewLine }, StringSplitOptions.None);
                     // Joined continuation lines are added back, since each of them was a physical

@@ -83,7 +83,7 @@ namespace PBExtrAndAssessment
                 var content = ReadFile(file.Path);
                 // The line ending detected here is stripped before parsing, so target entries that
                 // span several lines join into one string.
-                newLine = content.IndexOf("\r\n") != -1 ? "\r\n" : "\n";
+                newLine = content.Contains("\r\n") ? "\r\n" : "\n";
 
                 content = ReadFile(file.Path).Replace(newLine, "");
 
