@@ -87,6 +87,25 @@ public class WorkspaceTests
     }
 
     [Fact]
+    public void CollectInformation_KeepsAnObjectUsedFromAnotherLibraryOfTheWorkspace_Referenced()
+    {
+        string root = Inputs.NewFolder(), lib = Path.Combine(root, "lib");
+        Directory.CreateDirectory(lib);
+        string ws = Inputs.Write(root, "ws.pbw", "Save Format v3.0(19990112)", "@begin Targets", " 0 \"app.pbt\";", "@end;");
+        Inputs.Write(root, "app.pbt", "Save Format v3.0(19990112)", "appname \"app\";", "LibList \"lib\\\\app.pbl;lib\\\\uni.pbl\";");
+        Inputs.WritePbl(lib, "app.pbl", false, ("app.sra", Lines("global type app from application", "end type", "event open;open(w_other)", "end event")),
+            ("w_main.srw", Lines("global type w_main from window", "end type", "event open;f_helper(\"x\")", "end event")),
+            ("f_helper.srf", Lines("global function integer f_helper (string as_text);return 1", "end function")),
+            ("n_unused.sru", Lines("global type n_unused from nonvisualobject", "end type")));
+        Inputs.WritePbl(lib, "uni.pbl", true, ("w_other.srw", Lines("global type w_other from window", "end type", "event open;open(w_main)", "end event")));
+
+        CollectingPBInfo info = Collect(ws);
+        Assert.Equal(new[] { "app.sra", "f_helper.srf", "w_main.srw", "w_other.srw" },
+            info.AllFiles.Where(f => f.FileExtension.IsNeededForAnalysis && f.IsReferenced).Select(f => f.FullName).OrderBy(n => n));
+        Assert.False(File(info, "n_unused.sru").IsReferenced);
+    }
+
+    [Fact]
     public void CollectInformation_CountsAFilePickedAloneAndThroughItsFolderOnce()
     {
         CollectingPBInfo info = Collect(Path.GetDirectoryName(extra), extra);

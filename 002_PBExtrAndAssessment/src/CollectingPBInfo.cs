@@ -615,10 +615,11 @@ namespace PBExtrAndAssessment
                     // Marks objects as unreferenced when their name matches only one referenced
                     // file in the same scope, usually the object itself. The pass repeats until
                     // nothing changes, because removing one object can leave the objects it used
-                    // unreferenced.
+                    // unreferenced. Only a workspace, target or library that nothing holds is a
+                    // scope: one read from a wider file is checked as part of that file.
                     foreach (List<PBFile> projectType in new[] { Workspaces, ProjectGroups, Projects })
                     {
-                        foreach (var project in projectType)
+                        foreach (var project in projectType.Where(p => p.Parent == null))
                         {
                             List<CommonFileStruct> prpjList = GetAllChildrens(project);
 
