@@ -25,7 +25,7 @@ public class WorkspaceTests
         " retrieve=\"SELECT id FROM orders\" update=\"orders\")", "text(name=t_1 )", "column(name=id )");
     static readonly string Log = Lines("global type n_log from nonvisualobject", "end type", "",
         "public subroutine of_write (string as_text);string ls_sql", "ls_sql = \"INSERT INTO log VALUES ('\" + as_text + \"')\"",
-        "EXECUTE IMMEDIATE :ls_sql;", "end subroutine");
+        "EXECUTE IMMEDIATE :ls_sql + \" WHERE id < 5\";", "end subroutine");
 
     readonly string folder = Inputs.NewFolder();
     readonly string workspace, extra;
@@ -123,7 +123,7 @@ public class WorkspaceTests
         string html = info.Report.GetHTML();
         foreach (string figure in new[] { "Total files searched: 10", "Total lines of code number: 67", "Total commented lines number: 1",
             "Referenced sources, but missed", "<p>gone</p>", "Referenced file list", "u_orphan.sru</li>", "<li>FullLoc: 18</li>",
-            "commandbutton<br>", "Files with E-SQL: 3", "Statement: EXECUTE IMMEDIATE :ls_sql;", "<li>kernel32.dll</li>",
+            "commandbutton<br>", "Files with E-SQL: 3", "Statement: EXECUTE IMMEDIATE :ls_sql + &quot; WHERE id &lt; 5&quot;;", "<li>kernel32.dll</li>",
             "Statistics info for PBW, PBT, PBL and extracted files", "gone.pbl (missed)" })
             Assert.Contains(figure, html);
     }

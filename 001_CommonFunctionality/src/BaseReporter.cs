@@ -30,7 +30,7 @@ namespace CommonFunctionality
             HTML.AppendLine(text);
         }
 
-        private static string HtmlText(string text)
+        protected static string HtmlText(string text)
         {
             return System.Net.WebUtility.HtmlEncode(text);
         }

@@ -136,9 +136,9 @@ namespace PBExtrAndAssessment
                 AddLine(" <ul>");
                 foreach (var el in q.ToList())
                 {
-                    AddLine($"     <li><span class=\"caret\">File: {el.fileName}</span>");
+                    AddLine($"     <li><span class=\"caret\">File: {HtmlText(el.fileName)}</span>");
                     AddLine($"         <ul class=\"nested\">");
-                    AddLine($"           <li>Statement: {el.esql}</li>");
+                    AddLine($"           <li>Statement: {HtmlText(el.esql)}</li>");
                     AddLine($"         </ul>");
                     AddLine($"     </li>");
                 }
@@ -213,7 +213,7 @@ namespace PBExtrAndAssessment
 
                 SlideBlockStart("List of files with references&#11022;", 4);
                 AddLine("<ul class=\"listNumb\">");
-                AddLine($"   <li>{string.Join($"</li> <li>{Environment.NewLine}", filesWithRef.Select(x => x.FullName).ToArray())} </li>");
+                AddLine($"   <li>{string.Join($"</li> <li>{Environment.NewLine}", filesWithRef.Select(x => HtmlText(x.FullName)).ToArray())} </li>");
                 AddLine("</ul>");
                 SlideBlockEnd();
 
@@ -233,7 +233,7 @@ namespace PBExtrAndAssessment
 
                 SlideBlockStart("List of files without references&#11022;", 4);
                 AddLine("<ul class=\"listNumb\">");
-                AddLine($"   <li>{string.Join($"</li> <li>{Environment.NewLine}", filesWithoutRef.Select(x => x.FullName).ToArray())}</li>");
+                AddLine($"   <li>{string.Join($"</li> <li>{Environment.NewLine}", filesWithoutRef.Select(x => HtmlText(x.FullName)).ToArray())}</li>");
                 AddLine("</ul>");
                 SlideBlockEnd();
 
