@@ -39,6 +39,7 @@ public class RulesTests
         PBFile script = Measured("w_sql.srw",
             "$PBExportHeader$w_sql.srw",
             "event clicked;string ls_sql = \"DELETE FROM t; \"",
+            "SELECT a.id INTO :ll_id FROM a join b on a.id = b.id;",
             "UPDATE orders SET qty = 1 WHERE id = :ll_id;",
             "EXECUTE IMMEDIATE :ls_sql;",
             "DECLARE c1 DYNAMIC CURSOR FOR SQLSA;",
@@ -47,7 +48,7 @@ public class RulesTests
             "table(column=(type=long name=id )",
             " retrieve=\"SELECT id FROM orders\" update=\"orders\")");
 
-        Assert.Equal(new[] { ("UPDATE orders SET qty = 1 WHERE id = :ll_id;", false), ("EXECUTE IMMEDIATE :ls_sql;", true), ("DECLARE c1 DYNAMIC CURSOR FOR SQLSA;", true) },
+        Assert.Equal(new[] { ("SELECT a.id INTO :ll_id FROM a join b on a.id = b.id;", false), ("UPDATE orders SET qty = 1 WHERE id = :ll_id;", false), ("EXECUTE IMMEDIATE :ls_sql;", true), ("DECLARE c1 DYNAMIC CURSOR FOR SQLSA;", true) },
             info.CollectEmbeddedSQL(script).Select(s => (s.Item2, s.Item3)));
         Assert.Equal(new[] { ("d_sql.srd", "\"SELECT id FROM orders\" ", false) }, info.CollectEmbeddedSQL(dataWindow));
     }

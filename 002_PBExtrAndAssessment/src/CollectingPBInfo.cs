@@ -740,7 +740,7 @@ namespace PBExtrAndAssessment
                         // Lines that declare a function, subroutine or event are cut out of
                         // content up to this ';' and rescanned. Otherwise their bodies would be
                         // taken as SQL.
-                        if (Regex.IsMatch(lineContent, "[ |\\t]*[a-z]+\\s*function") || Regex.IsMatch(lineContent, "[ |\\t]*[a-z]+\\s*subroutine") || Regex.IsMatch(lineContent, "[ |\\t]*(event|on)[ |\\t]+")) //user functions
+                        if (Regex.IsMatch(lineContent, "^[ |\\t]*[a-z]+\\s*function") || Regex.IsMatch(lineContent, "^[ |\\t]*[a-z]+\\s*subroutine") || Regex.IsMatch(lineContent, "^[ |\\t]*(event|on)[ |\\t]+")) //user functions
                         {
                             content = content.Remove(bgnLine, ind - bgnLine + 1); //temp for skipp user functions includes SQL
                             ind = content.IndexOf(';');
