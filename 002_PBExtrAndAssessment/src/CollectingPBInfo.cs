@@ -573,7 +573,7 @@ namespace PBExtrAndAssessment
                         }
                         else
                         {
-                            Regex regexType = new Regex(@"type\s+[A-Za-z0-9_]+\s+from\s+[A-Za-z1-9_]+");
+                            Regex regexType = new Regex(@"type\s+[A-Za-z0-9_]+\s+from\s+[A-Za-z0-9_]+");
 
                             array = regexType.Matches(item.CleanContent).Cast<Match>().
                                 Select(m => Regex.Replace(m.ToString(), @"type\s+[A-Za-z0-9_]+\s+from\s+", string.Empty, RegexOptions.Multiline)).
