@@ -450,12 +450,14 @@ namespace PBExtrAndAssessment
                                 CommonLog.WriteLog(this, "Object name resolves outside of the export folder: " + projFileObject.FullName, "", "", "");
                                 continue;
                             }
-                            StreamWriter sw = new StreamWriter(targetFile, false);
-                            sw.Write(projFileObject.FullContent);
-                            projFileObject.FileExist = true;
-                            projFileObject.FolderPath = path;
-                            projFileObject.Path = Path.Combine(path, projFileObject.FullName);
-                            sw.Close();
+                            using (StreamWriter sw = new StreamWriter(targetFile, false))
+                            {
+                                sw.Write(projFileObject.FullContent);
+                                projFileObject.FileExist = true;
+                                projFileObject.FolderPath = path;
+                                projFileObject.Path = Path.Combine(path, projFileObject.FullName);
+                                sw.Close();
+                            }
                         }
                     }
                 }
