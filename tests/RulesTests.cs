@@ -33,6 +33,17 @@ public class RulesTests
     }
 
     [Fact]
+    public void EmptyLines_CountABlankLineOfAnLfOnlyExport()
+    {
+        string path = Path.Combine(Inputs.NewFolder(), "w_lf.srw");
+        File.WriteAllText(path, "ls_a = 1\n\nls_b = 2\n");
+        var file = new PBFile(new FoundFile(path), null, null);
+        file.LineCountInfo();
+
+        Assert.Equal((4, 2, 0, 2), (file.FullLoc, file.EmptyLinesLoc, file.CommentsLoc, file.CleanCodeLoc));
+    }
+
+    [Fact]
     public void EmbeddedSql_FindsStaticDynamicAndDataWindowStatements()
     {
         var info = new CollectingPBInfo(new List<string>());

@@ -403,9 +403,9 @@ namespace CommonFunctionality
         /// <returns></returns>
         public string RemoveEmptyLines(string input)
         {
-            // Removes lines made only of whitespace together with their line break; TrimEnd also
-            // drops trailing blank space at the end of the content.
-            string pattern = @"^\s+$[" + (NewLine == "\r\n" ? @"\r\n" : @"\n") + @"]*";
+            // Removes empty lines and lines made only of whitespace together with their line
+            // break; TrimEnd also drops trailing blank space at the end of the content.
+            string pattern = @"^\s*$[" + (NewLine == "\r\n" ? @"\r\n" : @"\n") + @"]*";
             return Regex.Replace(input, pattern, string.Empty, RegexOptions.Multiline).TrimEnd();
         }
         /// <summary>
