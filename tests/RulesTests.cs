@@ -44,6 +44,15 @@ public class RulesTests
     }
 
     [Fact]
+    public void Comments_OfDelphiContentThatOpensWithAParenthesis_AreFound()
+    {
+        var file = new PBFile(new FoundFile(Inputs.Write(Inputs.NewFolder(), "unit1.pas", "(a + b) * c;", "{ note }", "x := 1;")), null, null) { Language = "Delphi" };
+        file.LineCountInfo();
+
+        Assert.Equal((4, 1, 1, 2), (file.FullLoc, file.EmptyLinesLoc, file.CommentsLoc, file.CleanCodeLoc));
+    }
+
+    [Fact]
     public void EmbeddedSql_FindsStaticDynamicAndDataWindowStatements()
     {
         var info = new CollectingPBInfo(new List<string>());

@@ -596,16 +596,17 @@ namespace CommonFunctionality
         private int CheckMulticommentArray(string content, string[] startList,  int position = 0)
         {
             bool found = false;
-            int startPosition = position;
+            int startPosition = position == 0 ? -1 : position;
             do
             {
                 if (content.Length == startPosition)
                 {
                     return -1;
                 }
-                // The character at the start position is tested only when it is zero; later calls
-                // skip past the last hit to avoid finding it again.
-                startPosition = startPosition == 0 ? content.IndexOfAny(chrlist.ToArray(), startPosition) : content.IndexOfAny(chrlist.ToArray(), startPosition + 1);
+                // The character at the start position is tested only when it is zero; each later
+                // search starts past the last hit, so a hit that starts no comment is not found
+                // again.
+                startPosition = content.IndexOfAny(chrlist.ToArray(), startPosition + 1);
                 if (startPosition == -1)
                 {
                     return startPosition;
