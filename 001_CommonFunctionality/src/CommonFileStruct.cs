@@ -566,9 +566,10 @@ namespace CommonFunctionality
                 {
                     output = output.Remove(startCommentIndex, endCommentIndex - startCommentIndex + multilineCommentLength);
                 }
-                // The search restarts one character before the removed spot so a marker made
-                // adjacent by the removal is found.
-                startCommentIndex = language == "VisualBasic" ? output.IndexOf(startMultiComment, startCommentIndex) : FindFirst(output, startList.ToArray(), startCommentIndex - 1);
+                // The search restarts at the removed spot, so a comment that directly follows is
+                // found: FindFirst steps past the given position by the marker length, or by one
+                // character when there are several marker pairs.
+                startCommentIndex = language == "VisualBasic" ? output.IndexOf(startMultiComment, startCommentIndex) : FindFirst(output, startList.ToArray(), startCommentIndex - (numOfComments > 2 ? 1 : multilineCommentLength));
                 if (startCommentIndex != -1)
                 {
                     line = GetLine(output, startCommentIndex);
