@@ -375,6 +375,7 @@ namespace CommonFunctionality
                 // A second lookup uses the path of the new object, since the FoundFile constructor
                 // may normalise it differently from the raw argument.
                 tmp = tmp ?? AllFiles.Where(file => file.Path.ToLower() == commonFile.Path.ToLower()).FirstOrDefault();
+                commonFile = tmp ?? commonFile;
 
                 commonFile.FileExtension = KnownExtensionsInfo.Extensions.Where(c => c.Name == commonFile.FileExtension.Name?.ToLower()).FirstOrDefault();
 
