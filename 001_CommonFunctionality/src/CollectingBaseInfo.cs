@@ -436,9 +436,9 @@ namespace CommonFunctionality
                 // The "srx" and "srj" extensions are never listed separately. A Cobol file is
                 // always included, even with an empty extension or after analysis. Other languages
                 // need a "Common" type that is not yet analyzed.
-                SeparateFiles = AllFiles.Where(s => s.FileExtension.Name != "srx"
-                                                 && s.FileExtension.Name != "srj")
-                                                .Union(AllFiles.Where(c => c.FileExtension.Name == "" && c.Language == "Cobol"))
+                SeparateFiles = AllFiles.Where(s => s.FileExtension?.Name != "srx"
+                                                 && s.FileExtension?.Name != "srj")
+                                                .Union(AllFiles.Where(c => c.FileExtension?.Name == "" && c.Language == "Cobol"))
                                                 .Where(file => file.FileExtension?.Type == "Common" && !file.IsAnalyzed || (file.Language == "Cobol")).ToList();
 
                 AnalyzeFiles(SeparateFiles, SkippedFiles);
