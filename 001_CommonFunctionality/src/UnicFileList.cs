@@ -10,12 +10,13 @@ namespace CommonFunctionality
         }
 
         /// <summary>
-        /// Hides List Add without checks, so duplicates are kept and calls through a List reference
-        /// skip this method.
+        /// Hides List Add to skip an item that the list already holds; calls through a List
+        /// reference skip this method.
         /// </summary>
         public new void Add(T item)
         {
-            base.Add(item);
+            if (!Contains(item))
+                base.Add(item);
         }
     }
 }
