@@ -853,7 +853,7 @@ namespace CommonFunctionality
                             .Select(t => t.Trim().Contains(": ") ? t.Trim().Substring(t.Trim().IndexOf(": ") + 2) : t.Trim().Substring(t.Trim().IndexOf(" ") + 1))
                             .Select(t => t.Contains("[") ? t.Substring(0, t.IndexOf("[")).Trim() : t);
                         ctrlTypes.UnionWith(tmp);
-                        ctrlTypes.Remove(ctrlTypes.First());
+                        ctrlTypes.Remove(tmp.FirstOrDefault());
 
                     }
                     returnValue.AddRange(ctrlTypes.Distinct().ToList());
