@@ -32,9 +32,12 @@ namespace CommonFunctionality
                 }
                 // One tab-separated record per error: time, sender type, message, stack trace,
                 // project and file.
-                sw.WriteLine(DateTime.Now.ToString() + "\t" + sender.GetType().FullName + "\t" + strMessage + "\t" + strTrace + "\t" + project + "\t" + file);
-                sw.Flush();
-                sw.Close();
+                using (sw)
+                {
+                    sw.WriteLine(DateTime.Now.ToString() + "\t" + sender.GetType().FullName + "\t" + strMessage + "\t" + strTrace + "\t" + project + "\t" + file);
+                    sw.Flush();
+                    sw.Close();
+                }
             }
             catch (Exception e)
             {
