@@ -43,6 +43,7 @@ namespace CommonFunctionality
         public void StartHTML()
         {
             HTML.Clear();
+            IsDocEnded = false;
 
             AddLine("<html>");
             AddLine(
