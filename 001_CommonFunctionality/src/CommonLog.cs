@@ -36,7 +36,6 @@ namespace CommonFunctionality
                 {
                     sw.WriteLine(DateTime.Now.ToString() + "\t" + sender.GetType().FullName + "\t" + strMessage + "\t" + strTrace + "\t" + project + "\t" + file);
                     sw.Flush();
-                    sw.Close();
                 }
             }
             catch (Exception e)

@@ -456,7 +456,6 @@ namespace PBExtrAndAssessment
                                 projFileObject.FileExist = true;
                                 projFileObject.FolderPath = path;
                                 projFileObject.Path = Path.Combine(path, projFileObject.FullName);
-                                sw.Close();
                             }
                         }
                     }
