@@ -693,29 +693,29 @@ namespace CommonFunctionality
 
         public virtual void EmbeddedSQLInfo(List<(string fileName, string esql, bool isDyn)> embeddedSqlList, string style = "")
         {
-            // Item1 is counted once per distinct value, so several fragments sharing the same
-            // Item1 add one to the "Files with E-SQL" count.
-            int countOfSqlWithTables = embeddedSqlList.Select(el => el.Item1).ToList().Distinct().ToList().Count;
-            int countOfDynamicEmbeddedSql = embeddedSqlList.Select(el => el.Item3).Count(b => b);
+            // A file name is counted once, so several fragments from the same file add one to
+            // the "Files with E-SQL" count.
+            int countOfSqlWithTables = embeddedSqlList.Select(el => el.fileName).ToList().Distinct().ToList().Count;
+            int countOfDynamicEmbeddedSql = embeddedSqlList.Select(el => el.isDyn).Count(b => b);
             // Each fragment counts as its number of Environment.NewLine-separated pieces, so a
             // fragment without a newline still counts as one line and an empty string also counts
             // as one.
-            int countOfLines = embeddedSqlList.Select(el => el.Item2).ToList().Sum(elem => elem.Split(new string[] { Environment.NewLine }, StringSplitOptions.None).Length);
+            int countOfLines = embeddedSqlList.Select(el => el.esql).ToList().Sum(elem => elem.Split(new string[] { Environment.NewLine }, StringSplitOptions.None).Length);
             SlideBlockStart("Embedded SQL Info&#11022;", 3, "#0000ff");
             AddLine("<p style='font-weight: bold;" + style + "'>Files with E-SQL: " + countOfSqlWithTables.ToString() + "</p>");
             AddLine("<p style='font-weight: bold;" + style + "'>Minimum lines of E-SQL code: " + countOfLines.ToString() + "</p>");
             // Measured E-SQL lines are the total UTF-8 byte count of all SQL fragments divided by
             // 33 using integer division. The next line adds one to any non-zero result, so 70
             // bytes gives 2 + 1 = 3 and 20 bytes gives 0.
-            int measured = embeddedSqlList.Sum(elem => System.Text.Encoding.UTF8.GetByteCount(elem.Item2)) / 33;
+            int measured = embeddedSqlList.Sum(elem => System.Text.Encoding.UTF8.GetByteCount(elem.esql)) / 33;
             AddLine("<p style='font-weight: bold;" + style + "'>Minimum measured lines of E-SQL code: " + (measured == 0 ? 0 : measured + 1).ToString() + "</p>");
             if (countOfDynamicEmbeddedSql > 0)
             {
                 SlideBlockStart("Dynamic Embedded SQL Info&#11022;", 4, "#0000ff");
-                // Dynamic fragments (Item3 true) are grouped on the name and code pair, so
+                // Dynamic fragments (isDyn true) are grouped on the name and code pair, so
                 // identical pairs are listed once. Two fragments under one name with different
                 // code each get their own line.
-                foreach (var el in embeddedSqlList.Where(elem => elem.Item3).Select(el => new { name = el.Item1, code = el.Item2 }).GroupBy(
+                foreach (var el in embeddedSqlList.Where(elem => elem.isDyn).Select(el => new { name = el.fileName, code = el.esql }).GroupBy(
                     el => new { el.name, el.code },
                     (key, group) => new
                     {

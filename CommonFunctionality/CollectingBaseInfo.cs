@@ -40,7 +40,7 @@ namespace CommonFunctionality
         /// Embedded SQL is gathered by the overrides of CollectEmbeddedSQL and passed to the HTML
         /// report.
         /// </summary>
-        public List<(string SQL, string SQLName, bool isSelectSQl)> embeddedSQL = new List<(string SQL, string SQLName, bool isSelectSQl)>();
+        public List<(string fileName, string esql, bool isDyn)> embeddedSQL = new List<(string fileName, string esql, bool isDyn)>();
 
         public CollectingBaseInfo(List<string> inputFilesAndFolders)
         {
@@ -930,7 +930,7 @@ namespace CommonFunctionality
         /// <summary>
         /// The base version adds nothing and returns the shared list.
         /// </summary>
-        public virtual List<(string SQL, string SQLName, bool isSelectSQl)> CollectEmbeddedSQL(T file, bool codeFile = true) { return embeddedSQL; }
+        public virtual List<(string fileName, string esql, bool isDyn)> CollectEmbeddedSQL(T file, bool codeFile = true) { return embeddedSQL; }
 
         /// <summary>
         /// to get general HTML report info

@@ -690,10 +690,10 @@ namespace PBExtrAndAssessment
         /// For group DB report
         /// Collects SQL queries and assigns a type to each queries
         /// </summary>
-        public override List<(string, string, bool)> CollectEmbeddedSQL(PBFile file, bool bl = false)
+        public override List<(string fileName, string esql, bool isDyn)> CollectEmbeddedSQL(PBFile file, bool codeFile = false)
         {
             Application.DoEvents();
-            List<(string, string, bool)> embeddedSQL = new List<(string, string, bool)>();
+            List<(string fileName, string esql, bool isDyn)> embeddedSQL = new List<(string fileName, string esql, bool isDyn)>();
             try
             {
                 if (file.CleanContent == null)

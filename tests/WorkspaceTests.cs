@@ -73,7 +73,7 @@ public class WorkspaceTests
 
         Assert.Equal(new[] { "kernel32.dll" }, main.ListDLL);
         Assert.Equal(new[] { "commandbutton", "text", "column" }, info.AllControlTypes.Intersect(new[] { "commandbutton", "text", "column" }));
-        Assert.Equal(new[] { ("w_main.srw", false), ("d_list.srd", false), ("n_log.sru", true) }, info.embeddedSQL.Select(s => (s.SQL, s.isSelectSQl)));
+        Assert.Equal(new[] { ("w_main.srw", false), ("d_list.srd", false), ("n_log.sru", true) }, info.embeddedSQL.Select(s => (s.fileName, s.isDyn)));
         Assert.False(File(info, "u_orphan.sru").IsReferenced);
         Assert.True(main.IsReferenced);
     }
