@@ -237,7 +237,7 @@ namespace CommonFunctionality
             this.viewLogBtn.Text = "Open metrics LOG";
             this.viewLogBtn.UseVisualStyleBackColor = true;
             this.viewLogBtn.Visible = false;
-            this.viewLogBtn.Click += new System.EventHandler(this.button1_Click);
+            this.viewLogBtn.Click += new System.EventHandler(this.viewLogBtn_Click);
             // wbBrowser
             this.wbBrowser.Location = new System.Drawing.Point(155, 6);
             this.wbBrowser.Name = "wbBrowser";

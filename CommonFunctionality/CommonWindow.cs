@@ -326,7 +326,7 @@ namespace CommonFunctionality
                             tcAnalyzingPhases.Controls.Add(tpTreeViewPage);
                         }
 
-                        // This path must stay identical to the one opened by button1_Click. The
+                        // This path must stay identical to the one opened by viewLogBtn_Click. The
                         // button appears only when the log exists and is non-empty.
                         FileInfo logFile = new FileInfo(Path.Combine(Path.Combine(Path.GetTempPath(), "BrivotraMetrics"), "Metrics_log.txt"));
                         Control log = tpTreeViewPage.Controls.Find("viewLogBtn", true).FirstOrDefault();
@@ -656,7 +656,7 @@ namespace CommonFunctionality
             btnAddProjectPath_Click(sender, e);
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void viewLogBtn_Click(object sender, EventArgs e)
         {
             FileInfo log = new FileInfo(Path.Combine(Path.Combine(Path.GetTempPath(), "BrivotraMetrics"), "Metrics_log.txt"));
 
