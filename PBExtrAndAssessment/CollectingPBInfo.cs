@@ -622,14 +622,14 @@ namespace PBExtrAndAssessment
                     {
                         foreach (var project in projectType.Where(p => p.Parent == null))
                         {
-                            List<CommonFileStruct> prpjList = GetAllChildrens(project);
+                            List<CommonFileStruct> projList = GetAllChildrens(project);
 
                             do
                             {
                                 count = 0;
                                 i = 0;
 
-                                List<CommonFileStruct> filesInProj = prpjList.Where(w => w.IsReferenced).ToList();
+                                List<CommonFileStruct> filesInProj = projList.Where(w => w.IsReferenced).ToList();
 
                                 while (i < filesInProj.Count())
                                 {
@@ -731,10 +731,10 @@ namespace PBExtrAndAssessment
                 {
                     var isDynamic = false;
                     lineContent = GetLine(content, ind + 1);
-                    var doubleQuotInd = lineContent.IndexOf(';');
+                    var semicolonInd = lineContent.IndexOf(';');
 
                     // A ';' inside a quoted literal on this line does not end a statement.
-                    if (CheckStringContent(lineContent, ';', doubleQuotInd))
+                    if (CheckStringContent(lineContent, ';', semicolonInd))
                         ind = content.IndexOf(';', ind + 1);
                     else
                     {
@@ -748,10 +748,10 @@ namespace PBExtrAndAssessment
                             continue;
                         }
 
-                        MatchCollection matchesExecImmed = Regex.Matches(content.Substring(0, ind).ToLower(), patternExecute);
-                        if (matchesExecImmed.Count > 0)
+                        MatchCollection matchesExecute = Regex.Matches(content.Substring(0, ind).ToLower(), patternExecute);
+                        if (matchesExecute.Count > 0)
                         {
-                            st1 = matchesExecImmed[0].Index;
+                            st1 = matchesExecute[0].Index;
                             isDynamic = true;
                         }
                         else
@@ -767,11 +767,11 @@ namespace PBExtrAndAssessment
                             var newSQL = content.Substring(st1, ind - st1 + 1).ToLower();
                             if (newSQL.StartsWith("EXECUTE".ToLower()))
                             {
-                                MatchCollection matchesExecImmed1 = Regex.Matches(newSQL, patternExecImmed);
+                                MatchCollection matchesExecImmed = Regex.Matches(newSQL, patternExecImmed);
                                 MatchCollection matchesExecUsing = Regex.Matches(newSQL, patternExecUsing);
-                                if (matchesExecImmed1.Count > 0)
+                                if (matchesExecImmed.Count > 0)
                                 {
-                                    st1 += matchesExecImmed1[0].Index;
+                                    st1 += matchesExecImmed[0].Index;
                                     isDynamic = true;
                                 }
                                 else if (matchesExecUsing.Count > 0)
@@ -842,7 +842,7 @@ namespace PBExtrAndAssessment
         {
             char quot = '\'';
             char dblQuot = '"';
-            char slash = '~';
+            char tilde = '~';
             if (line.Contains(quot) || line.Contains(dblQuot))
             {
                 char quotMark = line.Substring(line.IndexOfAny(new char[] { quot, dblQuot }))[0] == quot ? quot : dblQuot;
@@ -852,13 +852,13 @@ namespace PBExtrAndAssessment
                 for (int i = 0; i < subStrList.Count(); i++)
                 {
                     int k = i;
-                    while (subStrList[k].Length > 0 && subStrList[k][subStrList[k].Length - 1] == slash)
+                    while (subStrList[k].Length > 0 && subStrList[k][subStrList[k].Length - 1] == tilde)
                     {
                         subStrList[i] = subStrList[i] + quotMark.ToString() + subStrList[i + 1];
                         subStrList.RemoveAt(i + 1);
                         if (subStrList[i + 1].Length == 0)
                             break;
-                        if (subStrList[i + 1][subStrList[i + 1].Length - 1] == slash)
+                        if (subStrList[i + 1][subStrList[i + 1].Length - 1] == tilde)
                             k = i + 1;
                     }
 
