@@ -674,7 +674,7 @@ namespace CommonFunctionality
                 foreach (var item in sourceVersions)
                 {
                     // A null projectName or version becomes an empty string after encoding.
-                    AddLine($"<p>{HtmlText(item.projectName?.ToString())} --- {HtmlText(item.version?.ToString())}</p>");
+                    AddLine($"<p>{HtmlText(item.projectName)} --- {HtmlText(item.version)}</p>");
                 }
                 SlideBlockEnd();
             }

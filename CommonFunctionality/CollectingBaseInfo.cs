@@ -48,7 +48,7 @@ namespace CommonFunctionality
             // The language and short title come from the runtime name of T. Any type not listed
             // leaves both null, and every language check in this class then takes its default
             // branch.
-            switch (typeof(T).Name.ToString())
+            switch (typeof(T).Name)
             {
                 case "DelphiFile":
                     Language = "Delphi";
@@ -184,7 +184,7 @@ namespace CommonFunctionality
                 // when rounding went down. With 6 files, 20/6 rounds to 3.333333, and 6 × 3.333333
                 // = 19.999998 falls short. With the extra amount, 6 × 3.333334 = 20.000004 reaches
                 // the 20th step.
-                decimal percentageStep = Math.Round((Convert.ToDecimal(20) / AllFiles.Count), 6) + Convert.ToDecimal(0.000001);
+                decimal percentageStep = Math.Round(20m / AllFiles.Count, 6) + 0.000001m;
 
                 foreach (var f in AllFiles)
                 {
@@ -406,8 +406,6 @@ namespace CommonFunctionality
                 {
                     AllFiles.Add(commonFile);
                 }
-                else
-                    tmp = commonFile;
 
 
             }

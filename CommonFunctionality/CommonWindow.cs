@@ -421,7 +421,7 @@ namespace CommonFunctionality
                 // Collects the distinct upper-cased extensions of the analyzed files (FullLoc >
                 // 0), sorted, giving one sheet each. For example, files a.pas, b.PAS and c.dfm
                 // produce sheets ".DFM" and ".PAS".
-                IEnumerable<string> exts = Cdi.AllFiles.Where(f => f.FullLoc > 0).Select(f => f.FullName).Select(path => Path.GetExtension(path).ToUpper()).Select(ext => ext).Distinct().OrderBy(ext => ext).ToList();
+                IEnumerable<string> exts = Cdi.AllFiles.Where(f => f.FullLoc > 0).Select(f => f.FullName).Select(path => Path.GetExtension(path).ToUpper()).Distinct().OrderBy(ext => ext).ToList();
                 int count = 0;
                 foreach (string ext in exts)
                 {
@@ -588,13 +588,12 @@ namespace CommonFunctionality
 
         private bool HasCopy(string path, ListView.ListViewItemCollection lvItems)
         {
-            bool hasCopy = false;
             foreach (ListViewItem item in lvItems)
             {
                 // Comparison is by exact text, matching how items are stored in PasteItems.
                 if (item.Text == path) return true;
             }
-            return hasCopy;
+            return false;
         }
 
         private void lvInputFilesAndFolders_Click(object sender, MouseEventArgs e)

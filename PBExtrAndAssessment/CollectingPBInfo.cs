@@ -85,7 +85,7 @@ namespace PBExtrAndAssessment
                 // span several lines join into one string.
                 newLine = content.Contains("\r\n") ? "\r\n" : "\n";
 
-                content = ReadFile(file.Path).Replace(newLine, "");
+                content = content.Replace(newLine, "");
 
                 // 14 is the length of "@begin targets". Content without that block or without
                 // "@end;" makes Substring throw, and the catch only logs it.
@@ -231,7 +231,7 @@ namespace PBExtrAndAssessment
                     // follows is read from the start of the file. This reset must stay after the
                     // probe.
                     beginPosition = 0;
-                    if (Encoding.Default.GetString(chank).ToString() != "FRE*")
+                    if (Encoding.Default.GetString(chank) != "FRE*")
                     {
                         isUnicode = true;
                         chank = new byte[1024];
@@ -297,9 +297,7 @@ namespace PBExtrAndAssessment
                             var ceilingReserved = BitConverter.ToInt16(chank.Skip(20).Take(2).ToArray(), 0);
                             var ceilingNodes = BitConverter.ToInt16(chank.Skip(22).Take(2).ToArray(), 0);
 
-                            List<byte> chanks = chank.Skip(32).ToArray().ToList();
-
-                            ReadChanks(chanks.ToArray(), isUnicode);
+                            ReadChanks(chank.Skip(32).ToArray(), isUnicode);
 
                             beginPosition += 3072;
                         }
@@ -373,10 +371,10 @@ namespace PBExtrAndAssessment
                             var tmpComments = string.Empty;
                             if (AllFiles[i].objectCommLength > 0)
                             {
-                                tmpComments = AllFiles[i].FullContent.Remove((int)AllFiles[i].objectCommLength);
+                                tmpComments = AllFiles[i].FullContent.Remove(AllFiles[i].objectCommLength);
                                 tmpComments = tmpComments.Replace("\r", "").Replace("\n", "");
                             }
-                            AllFiles[i].FullContent = AllFiles[i].FullContent.Substring((int)AllFiles[i].objectCommLength);
+                            AllFiles[i].FullContent = AllFiles[i].FullContent.Substring(AllFiles[i].objectCommLength);
                             AllFiles[i].FullContent = "$PBExportHeader$" + AllFiles[i].FullName + "\r\n" +
                                 "$PBExportComments$" + tmpComments + "\r\n" + AllFiles[i].FullContent;
                         }
@@ -847,8 +845,7 @@ namespace PBExtrAndAssessment
             {
                 char quotMark = line.Substring(line.IndexOfAny(new char[] { quot, dblQuot }))[0] == quot ? quot : dblQuot;
 
-                var subStrList = new List<string>(); ;
-                subStrList = line.Split(quotMark).ToList();
+                var subStrList = line.Split(quotMark).ToList();
                 for (int i = 0; i < subStrList.Count(); i++)
                 {
                     int k = i;

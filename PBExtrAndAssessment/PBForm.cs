@@ -111,11 +111,11 @@ namespace PBExtrAndAssessment
                     CommonFileStruct.ExtractPath = ExtDirDialog.FileName;
                     extractPath = ExtDirDialog.FileName;
                     //clear an extraction directory
-                    if (Directory.Exists((CommonFileStruct.ExtractPath)))
+                    if (Directory.Exists(CommonFileStruct.ExtractPath))
                     {
                         try
                         {
-                            DirectoryInfo dir = new DirectoryInfo((CommonFileStruct.ExtractPath));
+                            DirectoryInfo dir = new DirectoryInfo(CommonFileStruct.ExtractPath);
                             // The warning is shown only for a non-empty folder. An empty folder
                             // goes straight to the delete step, which has nothing to remove.
                             if (dir.GetFiles().Count() > 0 || dir.GetDirectories().Count() > 0)
