@@ -92,7 +92,7 @@ namespace CommonFunctionality
             }
             catch (Exception ex)
             {
-                CommonLog.WriteLog(this, ex.Message, ex.StackTrace, "", "");
+                CommonLog.WriteLog(this, ex.Message, ex.StackTrace);
             }
         }
 
@@ -160,7 +160,7 @@ namespace CommonFunctionality
             }
             catch(Exception ex)
             {
-                CommonLog.WriteLog(this, ex.Message, ex.StackTrace, "", "");
+                CommonLog.WriteLog(this, ex.Message, ex.StackTrace);
             }
             finally
             {
@@ -356,7 +356,7 @@ namespace CommonFunctionality
             }
             catch (Exception ex)
             {
-                CommonLog.WriteLog(this, ex.Message, ex.StackTrace, "", "");
+                CommonLog.WriteLog(this, ex.Message, ex.StackTrace);
             }
         }
 
@@ -397,7 +397,7 @@ namespace CommonFunctionality
             }
             catch (Exception ex)
             {
-                CommonLog.WriteLog(this, ex.Message, ex.StackTrace, "", "");
+                CommonLog.WriteLog(this, ex.Message, ex.StackTrace);
             }
         }
 

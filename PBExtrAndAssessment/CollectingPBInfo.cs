@@ -128,7 +128,7 @@ namespace PBExtrAndAssessment
             }
             catch (Exception e)
             {
-                CommonLog.WriteLog(this, e.Message, e.StackTrace, "", "");
+                CommonLog.WriteLog(this, e.Message, e.StackTrace);
             }
         }
 
@@ -157,7 +157,7 @@ namespace PBExtrAndAssessment
             }
             catch (Exception e)
             {
-                CommonLog.WriteLog(this, e.Message, e.StackTrace, "", "");
+                CommonLog.WriteLog(this, e.Message, e.StackTrace);
             }
             // This runs even when parsing failed, and then works with the list built before the
             // failure, which may be empty.
@@ -193,7 +193,7 @@ namespace PBExtrAndAssessment
             }
             catch (Exception e)
             {
-                CommonLog.WriteLog(this, e.Message, e.StackTrace, "", "");
+                CommonLog.WriteLog(this, e.Message, e.StackTrace);
             }
         }
 
@@ -445,7 +445,7 @@ namespace PBExtrAndAssessment
                             // written.
                             if (!IsInsideFolder(path, targetFile))
                             {
-                                CommonLog.WriteLog(this, "Object name resolves outside of the export folder: " + projFileObject.FullName, "", "", "");
+                                CommonLog.WriteLog(this, "Object name resolves outside of the export folder: " + projFileObject.FullName, "");
                                 continue;
                             }
                             using (StreamWriter sw = new StreamWriter(targetFile, false))
@@ -461,7 +461,7 @@ namespace PBExtrAndAssessment
             }
             catch (Exception e)
             {
-                CommonLog.WriteLog(this, e.Message, e.StackTrace, "", "");
+                CommonLog.WriteLog(this, e.Message, e.StackTrace);
             }
         }
 
@@ -545,7 +545,7 @@ namespace PBExtrAndAssessment
             }
             catch (Exception e)
             {
-                CommonLog.WriteLog(this, e.Message, e.StackTrace, "", "");
+                CommonLog.WriteLog(this, e.Message, e.StackTrace);
             }
         }
 
@@ -586,7 +586,7 @@ namespace PBExtrAndAssessment
             }
             catch (Exception e)
             {
-                CommonLog.WriteLog(this, e.Message, e.StackTrace, "", "");
+                CommonLog.WriteLog(this, e.Message, e.StackTrace);
             }
         }
 
@@ -665,7 +665,7 @@ namespace PBExtrAndAssessment
             }
             catch (Exception e)
             {
-                CommonLog.WriteLog(this, e.Message, e.StackTrace, "", "");
+                CommonLog.WriteLog(this, e.Message, e.StackTrace);
             }
         }
 
@@ -797,7 +797,7 @@ namespace PBExtrAndAssessment
             }
             catch (Exception e)
             {
-                CommonLog.WriteLog(this, e.Message, e.StackTrace, "", "");
+                CommonLog.WriteLog(this, e.Message, e.StackTrace);
             }
 
             return embeddedSQL;
