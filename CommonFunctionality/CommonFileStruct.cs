@@ -523,7 +523,7 @@ namespace CommonFunctionality
                 int nextpos = startCommentIndex;
                 if (nestedMultilineComments)
                 {
-                    #region region nested multistring comment check
+                    #region nested multistring comment check
 
                     // Depth tracking: each start adds to "to" and each end adds to "from"; the
                     // loop ends when they match at the outermost closing marker.
