@@ -328,7 +328,7 @@ namespace CommonFunctionality
             }
         }
 
-        public virtual List<string> CollectGroupsProjectsNames(T File)
+        public virtual List<string> CollectGroupsProjectsNames(T file)
         {
             List<string> returnValues = new List<string>();
             return returnValues;
@@ -450,8 +450,8 @@ namespace CommonFunctionality
         /// <summary>
         /// To analyze selected files
         /// </summary>
-        /// <param name="File"></param>
-        public virtual void AnalyzeFiles(List<T> File, List<string> skippedFiles = null) { }
+        /// <param name="files"></param>
+        public virtual void AnalyzeFiles(List<T> files, List<string> skippedFiles = null) { }
 
         public List<CommonFileStruct> GetAllChildrens(Object listFiles)
         {
