@@ -206,7 +206,7 @@ namespace PBExtrAndAssessment
             {
                 if (File.Exists(file.Path))
                 {
-                    byte[] chank;
+                    byte[] chunk;
                     byte[] array;
                     int beginPosition;
 
@@ -223,81 +223,81 @@ namespace PBExtrAndAssessment
                     // the 512-byte non-Unicode header, anything else selects the 1024-byte Unicode
                     // header. Parsing restarts at offset 0 either way.
                     beginPosition = 512;
-                    chank = new byte[4];
-                    Array.Copy(array, beginPosition, chank, 0, chank.Length);
-                    beginPosition += chank.Length;
+                    chunk = new byte[4];
+                    Array.Copy(array, beginPosition, chunk, 0, chunk.Length);
+                    beginPosition += chunk.Length;
 
                     // Resetting to 0 discards the advance past the probe, so the header that
                     // follows is read from the start of the file. This reset must stay after the
                     // probe.
                     beginPosition = 0;
-                    if (Encoding.Default.GetString(chank) != "FRE*")
+                    if (Encoding.Default.GetString(chunk) != "FRE*")
                     {
                         isUnicode = true;
-                        chank = new byte[1024];
-                        Array.Copy(array, beginPosition, chank, 0, chank.Length);
-                        beginPosition += chank.Length;
-                        var unicodeId = Encoding.Default.GetString(chank.Take(4).ToArray()).Replace("\0", "");
-                        var unicodeName = Encoding.Default.GetString(chank.Skip(4).Take(28).ToArray()).Replace("\0", "");
-                        var unicodeComment = Encoding.Default.GetString(chank.Skip(32).Take(8).ToArray()).Replace("\0", "");
+                        chunk = new byte[1024];
+                        Array.Copy(array, beginPosition, chunk, 0, chunk.Length);
+                        beginPosition += chunk.Length;
+                        var unicodeId = Encoding.Default.GetString(chunk.Take(4).ToArray()).Replace("\0", "");
+                        var unicodeName = Encoding.Default.GetString(chunk.Skip(4).Take(28).ToArray()).Replace("\0", "");
+                        var unicodeComment = Encoding.Default.GetString(chunk.Skip(32).Take(8).ToArray()).Replace("\0", "");
                         var unicodeTime = new DateTime(1970, 1, 1, 0, 0, 0, 0)
-                            .AddSeconds(BitConverter.ToInt32(chank.Skip(40).Take(4).ToArray(), 0));
-                        var unicodeReserved = Encoding.Default.GetString(chank.Skip(46).Take(512).ToArray()).Replace("\0", "");
-                        var unicodeObjects = BitConverter.ToInt32(chank.Skip(558).Take(4).ToArray(), 0);
-                        var unicodeIncrementing = BitConverter.ToInt32(chank.Skip(562).Take(4).ToArray(), 0);
+                            .AddSeconds(BitConverter.ToInt32(chunk.Skip(40).Take(4).ToArray(), 0));
+                        var unicodeReserved = Encoding.Default.GetString(chunk.Skip(46).Take(512).ToArray()).Replace("\0", "");
+                        var unicodeObjects = BitConverter.ToInt32(chunk.Skip(558).Take(4).ToArray(), 0);
+                        var unicodeIncrementing = BitConverter.ToInt32(chunk.Skip(562).Take(4).ToArray(), 0);
                     }
                     else
                     {
                         isUnicode = false;
-                        chank = new byte[512];
-                        Array.Copy(array, beginPosition, chank, 0, chank.Length);
-                        beginPosition += chank.Length;
+                        chunk = new byte[512];
+                        Array.Copy(array, beginPosition, chunk, 0, chunk.Length);
+                        beginPosition += chunk.Length;
 
-                        var nonUnicodeId = Encoding.Default.GetString(chank.Take(4).ToArray()).Replace("\0", "");
-                        var nonUnicodeName = Encoding.Default.GetString(chank.Skip(4).Take(18).ToArray()).Replace("\0", "");
-                        var nonUnicodeComment = Encoding.Default.GetString(chank.Skip(18).Take(4).ToArray()).Replace("\0", "");
+                        var nonUnicodeId = Encoding.Default.GetString(chunk.Take(4).ToArray()).Replace("\0", "");
+                        var nonUnicodeName = Encoding.Default.GetString(chunk.Skip(4).Take(18).ToArray()).Replace("\0", "");
+                        var nonUnicodeComment = Encoding.Default.GetString(chunk.Skip(18).Take(4).ToArray()).Replace("\0", "");
                         var nonUnicodeTime = new DateTime(1970, 1, 1, 0, 0, 0, 0).AddSeconds(
-                            BitConverter.ToInt32(chank.Skip(22).Take(4).ToArray(), 0));
-                        var nonUnicodeReserved = Encoding.UTF7.GetString(chank.Skip(26).Take(258).ToArray()).Replace("\0", "");
-                        var nonUnicodeObjects = BitConverter.ToInt32(chank.Skip(284).Take(4).ToArray(), 0);
-                        var nonUnicodeIncrementing = BitConverter.ToInt32(chank.Skip(288).Take(4).ToArray(), 0);
+                            BitConverter.ToInt32(chunk.Skip(22).Take(4).ToArray(), 0));
+                        var nonUnicodeReserved = Encoding.UTF7.GetString(chunk.Skip(26).Take(258).ToArray()).Replace("\0", "");
+                        var nonUnicodeObjects = BitConverter.ToInt32(chunk.Skip(284).Take(4).ToArray(), 0);
+                        var nonUnicodeIncrementing = BitConverter.ToInt32(chunk.Skip(288).Take(4).ToArray(), 0);
                     }
 
 
                     // The 512-byte block after the header is read only to move beginPosition past
                     // it. Its fields are not used further.
-                    chank = new byte[512];
-                    Array.Copy(array, beginPosition, chank, 0, chank.Length);
-                    beginPosition += chank.Length;
+                    chunk = new byte[512];
+                    Array.Copy(array, beginPosition, chunk, 0, chunk.Length);
+                    beginPosition += chunk.Length;
 
-                    var ceiling0id = Encoding.Default.GetString(chank.Skip(0).Take(4).ToArray()).Replace("\0", "");
-                    var ceiling0next = BitConverter.ToInt32(chank.Skip(4).Take(4).ToArray(), 0);
-                    var ceiling0used = chank.Skip(8).Take(504).ToArray();
+                    var ceiling0id = Encoding.Default.GetString(chunk.Skip(0).Take(4).ToArray()).Replace("\0", "");
+                    var ceiling0next = BitConverter.ToInt32(chunk.Skip(4).Take(4).ToArray(), 0);
+                    var ceiling0used = chunk.Skip(8).Take(504).ToArray();
 
                     // workspace objects
                     do
                     {
-                        chank = new byte[3072];
-                        Array.Copy(array, beginPosition, chank, 0, chank.Length);
+                        chunk = new byte[3072];
+                        Array.Copy(array, beginPosition, chunk, 0, chunk.Length);
 
-                        var ceilingId = Encoding.Default.GetString(chank.Take(4).ToArray()).Replace("\0", ""); // NOD*
+                        var ceilingId = Encoding.Default.GetString(chunk.Take(4).ToArray()).Replace("\0", ""); // NOD*
                         if (ceilingId == "NOD*")
                         {
-                            var ceilingIdNext = Encoding.Default.GetString(chank.Skip(0).Take(4).ToArray()).Replace("\0", "");
-                            var ceilingIdUsed = Encoding.Default.GetString(chank).Replace("\0", "");
+                            var ceilingIdNext = Encoding.Default.GetString(chunk.Skip(0).Take(4).ToArray()).Replace("\0", "");
+                            var ceilingIdUsed = Encoding.Default.GetString(chunk).Replace("\0", "");
 
-                            int nextBlock = BitConverter.ToInt32(chank.Skip(4).Take(4).ToArray(), 0);
+                            int nextBlock = BitConverter.ToInt32(chunk.Skip(4).Take(4).ToArray(), 0);
 
-                            var nodNext = BitConverter.ToInt32(chank.Skip(8).Take(4).ToArray(), 0);
-                            var nodEntries = BitConverter.ToInt32(chank.Skip(12).Take(4).ToArray(), 0);
+                            var nodNext = BitConverter.ToInt32(chunk.Skip(8).Take(4).ToArray(), 0);
+                            var nodEntries = BitConverter.ToInt32(chunk.Skip(12).Take(4).ToArray(), 0);
 
-                            var nodHardCapacity = BitConverter.ToInt16(chank.Skip(16).Take(2).ToArray(), 0);
-                            var nodAllocated = BitConverter.ToInt16(chank.Skip(18).Take(2).ToArray(), 0);
+                            var nodHardCapacity = BitConverter.ToInt16(chunk.Skip(16).Take(2).ToArray(), 0);
+                            var nodAllocated = BitConverter.ToInt16(chunk.Skip(18).Take(2).ToArray(), 0);
 
-                            var ceilingReserved = BitConverter.ToInt16(chank.Skip(20).Take(2).ToArray(), 0);
-                            var ceilingNodes = BitConverter.ToInt16(chank.Skip(22).Take(2).ToArray(), 0);
+                            var ceilingReserved = BitConverter.ToInt16(chunk.Skip(20).Take(2).ToArray(), 0);
+                            var ceilingNodes = BitConverter.ToInt16(chunk.Skip(22).Take(2).ToArray(), 0);
 
-                            ReadChanks(chank.Skip(32).ToArray(), isUnicode);
+                            ReadChunks(chunk.Skip(32).ToArray(), isUnicode);
 
                             beginPosition += 3072;
                         }
@@ -307,7 +307,7 @@ namespace PBExtrAndAssessment
                         }
                     } while (beginPosition <= array.Length - 3072);
 
-                    // Each object found by ReadChanks is rebuilt by following its chain of
+                    // Each object found by ReadChunks is rebuilt by following its chain of
                     // 512-byte data blocks: bytes 4..7 hold the next block offset (0 ends the
                     // chain), bytes 8..9 hold the payload length, and the payload starts at byte
                     // 10.
@@ -327,24 +327,24 @@ namespace PBExtrAndAssessment
                             // from the previous block's link field.
                             beginPosition = nextObject == 0 ? AllFiles[i].objectOffset : nextObject;
 
-                            chank = new byte[512];
-                            Array.Copy(array, beginPosition, chank, 0, chank.Length);
+                            chunk = new byte[512];
+                            Array.Copy(array, beginPosition, chunk, 0, chunk.Length);
 
-                            nextObject = BitConverter.ToInt32(chank.Skip(4).Take(4).ToArray(), 0);
+                            nextObject = BitConverter.ToInt32(chunk.Skip(4).Take(4).ToArray(), 0);
 
-                            var chunkCount = BitConverter.ToInt16(chank.Skip(8).Take(2).ToArray(), 0);
+                            var chunkCount = BitConverter.ToInt16(chunk.Skip(8).Take(2).ToArray(), 0);
 
                             if (isUnicode)
                             {
 
                                 AllFiles[i].FullContent += Encoding.Unicode.GetString(
-                                    chank.Skip(10).Take(chunkCount).
+                                    chunk.Skip(10).Take(chunkCount).
                                     ToArray());
                             }
                             else
                             {
                                 AllFiles[i].FullContent += Encoding.Default.GetString(
-                                    chank.Skip(10).Take(chunkCount).
+                                    chunk.Skip(10).Take(chunkCount).
                                     ToArray());
                             }
                         } while (nextObject != 0);
@@ -482,23 +482,23 @@ namespace PBExtrAndAssessment
         /// the next one; the last entry is closed at length-5. Unicode libraries shift every field
         /// by 4 bytes.
         /// </summary>
-        private void ReadChanks(byte[] chanArr, bool isUnicode)
+        private void ReadChunks(byte[] chunkArr, bool isUnicode)
         {
             try
             {
                 int startPosition = 0;
                 int countForUnicode = isUnicode ? 4 : 0;
 
-                for (int j = 0; j < chanArr.Length - 4; j++)
+                for (int j = 0; j < chunkArr.Length - 4; j++)
                 {
                     // The j != 0 test stops the first marker from producing an empty entry before
                     // any data.
-                    if ((Encoding.Default.GetString(chanArr.Skip(j).Take(4).ToArray()).Replace("\0", "") == "ENT*" && j != 0) || j == chanArr.Length - 5)
+                    if ((Encoding.Default.GetString(chunkArr.Skip(j).Take(4).ToArray()).Replace("\0", "") == "ENT*" && j != 0) || j == chunkArr.Length - 5)
                     {
                         byte[] array = new byte[j - startPosition + 4];
-                        Array.Copy(chanArr, startPosition, array, 0, array.Length);
+                        Array.Copy(chunkArr, startPosition, array, 0, array.Length);
 
-                        PBFile bchank = new PBFile(null, null, null)
+                        PBFile bchunk = new PBFile(null, null, null)
                         {
                             objectOffset = BitConverter.ToInt32(array.Skip(8 + countForUnicode).Take(4).ToArray(), 0),
                             objectSize = BitConverter.ToInt32(array.Skip(12 + countForUnicode).Take(4).ToArray(), 0),
@@ -510,22 +510,22 @@ namespace PBExtrAndAssessment
                             objectNameLength = BitConverter.ToInt16(array.Skip(22 + countForUnicode).Take(2).ToArray(), 0)
                         };
 
-                        byte[] nameBytes = array.Skip(24 + countForUnicode).Take(bchank.objectNameLength).ToArray();
+                        byte[] nameBytes = array.Skip(24 + countForUnicode).Take(bchunk.objectNameLength).ToArray();
 
                         if (isUnicode)
                         {
-                            bchank.FullName = Encoding.Unicode.GetString(nameBytes).ToLower();
+                            bchunk.FullName = Encoding.Unicode.GetString(nameBytes).ToLower();
                         }
                         else
                         {
-                            bchank.FullName = Encoding.Default.GetString(nameBytes).ToLower();
+                            bchunk.FullName = Encoding.Default.GetString(nameBytes).ToLower();
                         }
 
                         // The name is cut to three characters after the last dot. This drops
                         // padding or trailing bytes read past the real extension.
-                        if (bchank.FullName.Length > bchank.FullName.LastIndexOf('.') + 4)
+                        if (bchunk.FullName.Length > bchunk.FullName.LastIndexOf('.') + 4)
                         {
-                            bchank.FullName = bchank.FullName.Remove(bchank.FullName.LastIndexOf('.') + 4);
+                            bchunk.FullName = bchunk.FullName.Remove(bchunk.FullName.LastIndexOf('.') + 4);
                         }
 
                         startPosition = j;
@@ -533,12 +533,12 @@ namespace PBExtrAndAssessment
                         // Only source objects with an ".sr" extension are registered. They are
                         // marked referenced so that the unused-object pass starts with everything
                         // treated as in use.
-                        if (Path.GetExtension(bchank.FullName).IndexOf(".sr") == 0)
+                        if (Path.GetExtension(bchunk.FullName).IndexOf(".sr") == 0)
                         {
-                            bchank.FileExtension = KnownExtensionsInfo.Extensions.Where(c => c.Name == bchank.FileExtension.Name.ToLower()).
+                            bchunk.FileExtension = KnownExtensionsInfo.Extensions.Where(c => c.Name == bchunk.FileExtension.Name.ToLower()).
                                 FirstOrDefault();
-                            bchank.IsReferenced = true;
-                            AllFiles.Add(bchank);
+                            bchunk.IsReferenced = true;
+                            AllFiles.Add(bchunk);
                         }
                     }
                 }
