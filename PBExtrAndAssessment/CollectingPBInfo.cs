@@ -299,13 +299,13 @@ namespace PBExtrAndAssessment
 
                             ReadChunks(chunk.Skip(32).ToArray(), isUnicode);
 
-                            beginPosition += 3072;
+                            beginPosition += chunk.Length;
                         }
                         else
                         {
                             beginPosition += 512;
                         }
-                    } while (beginPosition <= array.Length - 3072);
+                    } while (beginPosition <= array.Length - chunk.Length);
 
                     // Each object found by ReadChunks is rebuilt by following its chain of
                     // 512-byte data blocks: bytes 4..7 hold the next block offset (0 ends the
